@@ -1,0 +1,13 @@
+namespace GoogleMobileAds.Api
+{
+    // Defines gender
+    public enum Gender
+    {
+        /// <summary>
+        /// Unknown comes first, so it is the enum's default value.
+        /// </summary>
+        Unknown,
+        Male,
+        Female
+    }
+}
