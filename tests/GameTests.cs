@@ -56,7 +56,8 @@ public class GameTests
         mSaveManager.SetLevel(3);
         Run("1");
         Assert.Equal(Settings.PLAYER_OFFSET - 36f, mGenerator.mFinish.transform.position.y);
-        Assert.Single(Field<List<float>>("mSnowballPositions"));
+        // One drawn position, still pending or already released.
+        Assert.Equal(1, Field<List<float>>("mSnowballPositions").Count + Field<List<GameObject>>("mSnowballPool").Count(aR => aR.activeSelf));
         Assert.Equal("0 %", Text(mWorld.mTopbarController.mText));
         Assert.Equal("3", Text(mWorld.mLevelText));
         Assert.Equal("0 / 60", Text(mWorld.mPointsController.mText));
