@@ -38,15 +38,19 @@ public static class Program
         {
             Engine.Tap();
         }
-        else if (aCommand == "video" && sWorld.mVideoButton.activeInHierarchy)
+        else if (aCommand == "video" || aCommand == "audio")
         {
-            sWorld.OnClickVideoAd();
+            // A button takes the click only while it is shown.
+            if (aCommand == "video" && sWorld.mVideoButton.activeInHierarchy)
+            {
+                sWorld.OnClickVideoAd();
+            }
+            if (aCommand == "audio" && sWorld.mAudioButton.gameObject.activeInHierarchy)
+            {
+                sWorld.GetComponent<SaveManager>().ToggleAudio();
+            }
         }
-        else if (aCommand == "audio" && sWorld.mAudioButton.gameObject.activeInHierarchy)
-        {
-            sWorld.GetComponent<SaveManager>().ToggleAudio();
-        }
-        else if (!int.TryParse(aCommand, out frames) && aCommand != "video" && aCommand != "audio")
+        else if (!int.TryParse(aCommand, out frames))
         {
             return "unknown command: " + aCommand;
         }

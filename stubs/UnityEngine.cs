@@ -312,10 +312,7 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 aV) => new Vector2 { x = aV.x, y = aV.y };
     }
 
-    public struct Quaternion
-    {
-        public static Quaternion identity => new Quaternion();
-    }
+    public struct Quaternion { }
 
     public struct Color32
     {
