@@ -50,6 +50,16 @@ public class GameTests
         return tree.GetComponent<TreeController>();
     }
 
+    // With these points, one tap sends the player right until it leaves the view; returns where it stopped.
+    private Vector3 RideOutOfView(int aPoints)
+    {
+        Run("1");
+        mWorld.mPointsController.AddPoints(aPoints);
+        Run("tap");
+        Run("40");
+        return mPlayer.GetPosition();
+    }
+
     [Fact]
     public void StartPreparesTheSavedLevel()
     {
@@ -180,11 +190,7 @@ public class GameTests
     {
         var output = new StringWriter();
         Console.SetOut(output);
-        Run("1");
-        mWorld.mPointsController.AddPoints(10);
-        Run("tap");
-        Run("40");
-        var stopped = mPlayer.GetPosition();
+        var stopped = RideOutOfView(10);
         Run("5");
         Assert.Equal(stopped, mPlayer.GetPosition());
         Assert.NotNull(Text(mWorld.mTapToContinue));
@@ -223,11 +229,7 @@ public class GameTests
     [Fact]
     public void RewardedVideoContinuesTheRunWithItsPoints()
     {
-        Run("1");
-        mWorld.mPointsController.AddPoints(30);
-        Run("tap");
-        Run("40");
-        var stopped = mPlayer.GetPosition();
+        var stopped = RideOutOfView(30);
         Run("video");
         Assert.Null(Text(mWorld.mTapToContinue));
         Assert.False(mWorld.mVideoButton.activeSelf);
