@@ -34,9 +34,10 @@ public class PlayerController : MonoBehaviour
         positionTmp.x += step * mDirection;
         transform.position = positionTmp;
 
-        var cameraPosition = Camera.main.transform.position;
+        var camera = Camera.main;
+        var cameraPosition = camera.transform.position;
         cameraPosition.y = positionTmp.y - Settings.PLAYER_OFFSET;
-        Camera.main.transform.position = cameraPosition;
+        camera.transform.position = cameraPosition;
     }
 
     private void OnTouchBegan(object aSender, System.EventArgs aData)
