@@ -124,7 +124,7 @@ public class TreeGenerator : MonoBehaviour
 
         // Pre-fills the band from a quarter screen-height above the spawn point down to it, one
         // attempt every 0.05 units.
-        var startY = mSpawnPosition.position.y + GetHeughtSpace() * 0.25f;
+        var startY = mSpawnPosition.position.y + GetHeightSpace() * 0.25f;
         while (startY > mSpawnPosition.position.y)
         {
             GenerateTreeV2(startY);
@@ -188,7 +188,7 @@ public class TreeGenerator : MonoBehaviour
         return width;
     }
 
-    private float GetHeughtSpace()
+    private float GetHeightSpace()
     {
         var height = 2f * mCamera.orthographicSize;
 
