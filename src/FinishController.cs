@@ -7,7 +7,7 @@ public class FinishController : MonoBehaviour
 
     private bool mCheckPlayerFinish;
 
-    public void StartChechPlayerFinish()
+    public void StartCheckPlayerFinish()
     {
         mCheckPlayerFinish = true;
     }

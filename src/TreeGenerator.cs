@@ -148,7 +148,7 @@ public class TreeGenerator : MonoBehaviour
         mFinish.transform.position = positionTmp;
         mFinish.SetActive(true);
 
-        mFinish.GetComponent<FinishController>().StartChechPlayerFinish();
+        mFinish.GetComponent<FinishController>().StartCheckPlayerFinish();
     }
 
     public void SetSnowballPositions(int aNumOfSnowball, float aDistance)
