@@ -35,10 +35,10 @@ public class TreeController : MonoBehaviour
         // Distance checks stop after a hit, or once the player has passed and been scored.
         if (IsCountDistanceEnable())
         {
-            float count = CheckDistance(mPlayer.transform.position);
+            float distance = CheckDistance(mPlayer.transform.position);
 
             // -1 marks a hit. Real distances are never negative, so it cannot clash with them.
-            if (count == -1)
+            if (distance == -1)
             {
                 mPlayer.GetComponent<PlayerController>().HitTree();
                 mPlayerGoAway = true;
