@@ -59,8 +59,7 @@ public class TreeController : MonoBehaviour
 
     public float CheckDistance(Vector2 aPlayerPosition)
     {
-        float distance = 0;
-        distance = Vector2.Distance(aPlayerPosition, GetPositionV2());
+        float distance = Vector2.Distance(aPlayerPosition, GetPositionV2());
 
         if (distance < Settings.TREE_MAX_COUNT_DISTANCE)
         {
