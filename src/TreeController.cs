@@ -91,7 +91,7 @@ public class TreeController : MonoBehaviour
 
     private void ShowPoints(int aPoints)
     {
-        mTextPoints.text = aPoints + string.Empty;
+        mTextPoints.text = aPoints.ToString();
         mTextPoints.gameObject.SetActive(true);
         mTextPoints.GetComponent<Animator>().SetTrigger("ShowText");
     }
